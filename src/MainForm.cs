@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Threading;
 using DShowNET;
+using DShowNET.Device;
 using System.Drawing.Imaging;
 using CKFolderDialogH;
 
@@ -271,6 +272,113 @@ namespace MelleNor
                 data.WriteLine("---");
             }
             data.Close();
+        }
+
+        /// <summary>
+        /// DirectShow グラフ初期化（カメラ選択・解像度設定・グラバー接続・ビデオウィンドウ設定）
+        /// </summary>
+        private void Init_DirectShow()
+        {
+            try
+            {
+                // カメラ一覧
+                if (DsDev.GetDevicesOfCat(FilterCategory.VideoInputDevice, out captureDevices) == false)
+                {
+                    MessageBox.Show("カメラが見つかりません．");
+                    return;
+                }
+                foreach (DsDevice device in captureDevices)
+                {
+                    CB_CAMERA_LIST.Items.Add(device.Name);
+                }
+                CB_CAMERA_LIST.SelectedIndex = 0;
+
+                // グラフ／キャプチャーグラフビルダー／サンプルグラバー生成
+                Guid clsid = Clsid.FilterGraph;
+                Guid riid = typeof(IGraphBuilder).GUID;
+                graphBuilder = (IGraphBuilder)DsBugWO.CreateDsInstance(ref clsid, ref riid);
+                clsid = Clsid.CaptureGraphBuilder2;
+                riid = typeof(ICaptureGraphBuilder2).GUID;
+                captureGraphBuilder = (ICaptureGraphBuilder2)DsBugWO.CreateDsInstance(ref clsid, ref riid);
+                clsid = Clsid.SampleGrabber;
+                riid = typeof(ISampleGrabber).GUID;
+                sampleGrabber = (ISampleGrabber)DsBugWO.CreateDsInstance(ref clsid, ref riid);
+
+                mediaControl = (IMediaControl)graphBuilder;
+                videoWindow = (IVideoWindow)graphBuilder;
+                mediaEvent = (IMediaEventEx)graphBuilder;
+                grabFilter = (IBaseFilter)sampleGrabber;
+
+                // 先頭のカメラをキャプチャーフィルターに
+                object o;
+                riid = typeof(IBaseFilter).GUID;
+                ((DsDevice)captureDevices[0]).Mon.BindToObject(null, null, ref riid, out o);
+                captureFilter = (IBaseFilter)o;
+
+                result = captureGraphBuilder.SetFiltergraph(graphBuilder);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                result = graphBuilder.AddFilter(captureFilter, "Video Capture");
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                result = graphBuilder.AddFilter(grabFilter, "Grabber");
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+
+                // 解像度設定（数値でなければカメラの既定のまま）
+                int x, y;
+                if (int.TryParse(TB_RESO_X.Text, out x) && int.TryParse(TB_RESO_Y.Text, out y))
+                {
+                    Guid cat = PinCategory.Capture;
+                    Guid med = MediaType.Video;
+                    riid = typeof(IAMStreamConfig).GUID;
+                    result = captureGraphBuilder.FindInterface(ref cat, ref med, captureFilter, ref riid, out o);
+                    if (result < 0) Marshal.ThrowExceptionForHR(result);
+                    IAMStreamConfig streamConfig = (IAMStreamConfig)o;
+
+                    AMMediaType format;
+                    result = streamConfig.GetFormat(out format);
+                    if (result < 0) Marshal.ThrowExceptionForHR(result);
+                    VideoInfoHeader v = (VideoInfoHeader)Marshal.PtrToStructure(format.formatPtr, typeof(VideoInfoHeader));
+                    v.BmiHeader.Width = x;
+                    v.BmiHeader.Height = y;
+                    v.BmiHeader.BitCount = 24;
+                    v.BmiHeader.ImageSize = x * y * 3;
+                    Marshal.StructureToPtr(v, format.formatPtr, false);
+                    format.subType = MediaSubType.RGB24;
+                    result = streamConfig.SetFormat(format);
+                    DsUtils.FreeAMMediaType(format);
+                    if (result < 0) Marshal.ThrowExceptionForHR(result);
+                }
+
+                // グラバーを RGB24 でプレビューピンに接続
+                AMMediaType media = new AMMediaType();
+                media.majorType = MediaType.Video;
+                media.subType = MediaSubType.RGB24;
+                result = sampleGrabber.SetMediaType(media);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                Guid preview = PinCategory.Preview;
+                Guid video = MediaType.Video;
+                result = captureGraphBuilder.RenderStream(ref preview, ref video, captureFilter, grabFilter, null);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+
+                // 接続されたフォーマット（ビデオ情報ヘッダー）
+                result = sampleGrabber.GetConnectedMediaType(media);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                videoInfoHeader = (VideoInfoHeader)Marshal.PtrToStructure(media.formatPtr, typeof(VideoInfoHeader));
+                DsUtils.FreeAMMediaType(media);
+
+                // ビデオウィンドウを PictureBox に表示
+                result = videoWindow.put_Owner(PB_IMAGE.Handle);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                result = videoWindow.put_WindowStyle(WS_CHILD | WS_CLIPCHILDREN);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                result = videoWindow.SetWindowPosition(0, 0, PB_IMAGE.Width, PB_IMAGE.Height);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+                result = mediaEvent.SetNotifyWindow(this.Handle, WM_GRAPHNOTIFY, IntPtr.Zero);
+                if (result < 0) Marshal.ThrowExceptionForHR(result);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+            }
         }
         #endregion
 
@@ -562,21 +670,17 @@ namespace MelleNor
                 // Three bytes per pixel for Format24bppRgb; for w = 640 the stride is 1920.
                 int stride = w * 3;
 
-                // Pinning keeps frameArray from moving while the Bitmaps are built over its
-                // address.
-                GCHandle handle = GCHandle.Alloc(frameArray, GCHandleType.Pinned);
-                // The address is cast to int, so this arithmetic only holds while the pinned
-                // buffer sits below the 32-bit limit.
-                int scan0 = (int)handle.AddrOfPinnedObject();
-                // The buffer holds a bottom-up DIB, so scan0 points at the last row and a negative
-                // stride walks upward; with h = 480 and w = 640 the start offset is 479 * 1920 =
-                // 919680 bytes.
-                scan0 += (h - 1) * stride;
-                Bitmap b = new Bitmap(w, h, -stride, PixelFormat.Format24bppRgb, (IntPtr)scan0);
+                // The buffer holds a bottom-up DIB, so its last row is copied into the Bitmap's
+                // first row; with h = 480 and w = 640 that row starts at 479 * 1920 = 919680 bytes.
+                Bitmap b = new Bitmap(w, h, PixelFormat.Format24bppRgb);
+                BitmapData bits = b.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+                for (int y = 0; y < h; y++)
+                {
+                    Marshal.Copy(frameArray, (h - 1 - y) * stride, bits.Scan0 + y * bits.Stride, stride);
+                }
+                b.UnlockBits(bits);
 
-                capturedBitmap = new Bitmap(w, h, -stride, PixelFormat.Format24bppRgb, (IntPtr)scan0);
-
-                handle.Free();
+                capturedBitmap = (Bitmap)b.Clone();
 
                 // Clearing the buffer makes the next StartGrabber allocate a fresh one, and makes
                 // BufferCB ignore frames until then.
@@ -593,7 +697,7 @@ namespace MelleNor
                 // Any earlier file carrying the same four-digit number is deleted, so in loop mode
                 // a wrapped number replaces the older picture; the pattern is a substring match,
                 // so only the first hit is removed.
-                string[] list = System.IO.Directory.GetFileSystemEntries(OutPutFolder + "\\" + subfolder, "*" + FileNum.ToString("0000")+"*");
+                string[] list = System.IO.Directory.GetFileSystemEntries(Path.Combine(OutPutFolder, subfolder), "*" + FileNum.ToString("0000")+"*");
 
                 if (list.Length > 0)
                 {
@@ -623,7 +727,7 @@ namespace MelleNor
                     }
                 }
 
-                PictureBoxImage.Save(OutPutFolder + "\\" + subfolder + "\\" + tempName + ".jpg", ici, eps);
+                PictureBoxImage.Save(Path.Combine(OutPutFolder, subfolder, tempName + ".jpg"), ici, eps);
 
                 // 情報表示イベント
                 this.Invoke(new DelegateUpdateStatus(OnUpdateStatus));
@@ -677,7 +781,7 @@ namespace MelleNor
             }
             string subfolder = s.ToString("00000") + "-" + e.ToString("00000");
 
-            string path = OutPutFolder + @"\" + subfolder;
+            string path = Path.Combine(OutPutFolder, subfolder);
 
             if (System.IO.Directory.Exists(path) == false)
             {
