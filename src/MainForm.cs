@@ -588,13 +588,17 @@ namespace MelleNor
 	        }
 
             // 初期化（画像メモリ解放）
-            Image ii = null;
-            // The old image is taken out of the PictureBox before it is disposed, so the control
-            // never paints a disposed image.
-            ii = PictureBoxImage;
-            PictureBoxImage = null;
+            // The old image is taken out of the PictureBox before it is disposed, on the window's
+            // thread, so the control never paints a disposed image; BeginInvoke queues it ahead of
+            // the OnCaptureDone that this grab posts, and cannot block on a stop button's Join.
+            this.BeginInvoke((MethodInvoker)delegate
+            {
+                Image ii = null;
+                ii = PictureBoxImage;
+                PictureBoxImage = null;
 
-            if (ii != null) ii.Dispose();
+                if (ii != null) ii.Dispose();
+            });
             
             capturedFlag = false;
 
@@ -694,10 +698,9 @@ namespace MelleNor
                 // ファイル設定
                 FreeSpaceRatio = GetDriveCapacityRatio(OutPutFolder);
                 string subfolder = Get_SubOutputFolder(FileNum);
-                // Any earlier file carrying the same four-digit number is deleted, so in loop mode
-                // a wrapped number replaces the older picture; the pattern is a substring match,
-                // so only the first hit is removed.
-                string[] list = System.IO.Directory.GetFileSystemEntries(Path.Combine(OutPutFolder, subfolder), "*" + FileNum.ToString("0000")+"*");
+                // An earlier file with the same number (Image_NNNN_*) is deleted, so in loop mode
+                // a wrapped number replaces the older picture.
+                string[] list = System.IO.Directory.GetFileSystemEntries(Path.Combine(OutPutFolder, subfolder), "Image_" + FileNum.ToString("0000") + "_*");
 
                 if (list.Length > 0)
                 {

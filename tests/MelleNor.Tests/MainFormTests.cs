@@ -165,11 +165,21 @@ namespace MelleNor.Tests
         public void TimedCapture_SavesAnUprightStillOfTheSetSizeAndShowsItsNumber()
         {
             string outFolder = Path.Combine(folder, "out");
-            Directory.CreateDirectory(outFolder);
+            // An earlier picture, number 7, whose time part holds the digits of number 1.
+            string earlier = Path.Combine(outFolder, "00000-01000", "Image_0007_100015.jpg");
+            Directory.CreateDirectory(Path.GetDirectoryName(earlier));
+            File.WriteAllText(earlier, "");
             MainForm form = Start(outFolder, "0", "0", "320", "240", "");
+            // The picture box is touched only on the window's own thread.
+            Thread ui = Thread.CurrentThread;
+            bool otherThread = false;
+            Find<PictureBox>(form, "PB_IMAGE").Invalidated += delegate { otherThread |= Thread.CurrentThread != ui; };
             Click(form, "B_EXEC_START");
 
-            Assert.True(WaitFor(() => Stills(outFolder).Length > 0));
+            // The second grab replaces the first still in the picture box.
+            Assert.True(WaitFor(() => Find<Label>(form, "L_FILEINDEX").Text == "00002"));
+            Assert.False(otherThread);
+            Assert.True(File.Exists(earlier));
             Assert.Matches(@"^Image_0001_\d{6}\.jpg$", Stills(outFolder)[0]);
             using (Bitmap still = new Bitmap(Path.Combine(outFolder, "00000-01000", Stills(outFolder)[0])))
             {
@@ -180,7 +190,6 @@ namespace MelleNor.Tests
                 Assert.InRange(top.G, 140, 180);
                 Assert.InRange(top.B, 210, 250);
             }
-            Assert.Equal("00001", Find<Label>(form, "L_FILEINDEX").Text);
 
             Click(form, "B_EXEC_STOP");
             Assert.True(Find<Button>(form, "B_EXEC_START").Enabled);
