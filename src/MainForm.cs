@@ -10,7 +10,6 @@ using System.Threading;
 using DShowNET;
 using DShowNET.Device;
 using System.Drawing.Imaging;
-using CKFolderDialogH;
 
 
 namespace MelleNor
@@ -408,7 +407,7 @@ namespace MelleNor
         /// <param name="e"></param>
         private void B_OUTPUT_FOLDER_Click(object sender, EventArgs e)
         {
-            FolderDialogH dlg = new FolderDialogH();
+            FolderBrowserDialog dlg = new FolderBrowserDialog();
             dlg.SelectedPath = @"C:\Windows";
             if (TB_OUTPUT_FOLDER.Text!="")
             {
