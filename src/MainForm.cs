@@ -211,8 +211,7 @@ namespace MelleNor
         /// </summary>
         private void Load_Settings()
         {
-            bool save = System.IO.File.Exists(SettingFileName);
-            if (save == false)
+            if (System.IO.File.Exists(SettingFileName) == false)
             {
                 return;
             }
@@ -226,8 +225,7 @@ namespace MelleNor
 
             // "0" selects the eternal mode; any other text, including a missing line, selects loop
             // mode.
-            bool status = data.ReadLine() == "0";
-            if(status==true)
+            if (data.ReadLine() == "0")
             {
                 RB_FNLOOP_TYPE1.Checked = true;
             }
@@ -592,11 +590,10 @@ namespace MelleNor
             // the OnCaptureDone that this grab posts, and cannot block on a stop button's Join.
             this.BeginInvoke((MethodInvoker)delegate
             {
-                Image ii = null;
-                ii = PictureBoxImage;
+                Image oldImage = PictureBoxImage;
                 PictureBoxImage = null;
 
-                if (ii != null) ii.Dispose();
+                if (oldImage != null) oldImage.Dispose();
             });
             
             capturedFlag = false;
@@ -661,7 +658,7 @@ namespace MelleNor
             {
                 if (sampleGrabber == null) return;
 
-                int hr = sampleGrabber.SetCallback(null, 0);
+                sampleGrabber.SetCallback(null, 0);
 
                 int w = videoInfoHeader.BmiHeader.Width;
                 int h = videoInfoHeader.BmiHeader.Height;
@@ -690,8 +687,7 @@ namespace MelleNor
                 frameArray = null;
 
 
-                Image ii = null;
-                ii = PictureBoxImage;
+                Image oldImage = PictureBoxImage;
                 PictureBoxImage = b;
 
                 // ファイル設定
@@ -749,7 +745,7 @@ namespace MelleNor
 
                 // The previous PictureBox image is disposed only after the new one is shown and
                 // saved.
-                if (ii != null) ii.Dispose();
+                if (oldImage != null) oldImage.Dispose();
                 updatedFlag = true;
                 // The graph is stopped after each still and restarted by the next StartGrabber
                 // call.
@@ -807,9 +803,7 @@ namespace MelleNor
             long freeSpace = di.AvailableFreeSpace;
             // Percentage of free space available to the current user, e.g. 50 GB free of 200 GB
             // gives 25.0.
-            double dr = ((double)freeSpace / (double)totalSize) * 100;
-
-            return dr;
+            return (double)freeSpace / totalSize * 100;
         }
 
         // 画面表示更新処理
